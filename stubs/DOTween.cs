@@ -53,7 +53,10 @@ namespace DG.Tweening{
 		internal static List<Tweener> tweens=new List<Tweener>();
 
 		internal static void Add(Tweener t){
-			if(current==null||!Engine.objects.Contains(current.gameObject)) current=new GameObject("[DOTween]").AddComponent<TweenRunner>();
+			if(current==null||!Engine.objects.Contains(current.gameObject)){
+				tweens.Clear();
+				current=new GameObject("[DOTween]").AddComponent<TweenRunner>();
+			}
 			tweens.Add(t);
 		}
 

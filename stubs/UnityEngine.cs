@@ -227,7 +227,7 @@ namespace UnityEngine{
 		public static Vector3 one=>new Vector3(1,1,1);
 		public float sqrMagnitude=>x*x+y*y+z*z;
 		public float this[int i]=>i==0?x:i==1?y:z;
-		public void Normalize()=>this=this/MathF.Sqrt(sqrMagnitude);
+		public void Normalize(){if(sqrMagnitude>0) this=this/MathF.Sqrt(sqrMagnitude);}
 		public static Vector3 operator+(Vector3 a,Vector3 b)=>new Vector3(a.x+b.x,a.y+b.y,a.z+b.z);
 		public static Vector3 operator-(Vector3 a,Vector3 b)=>new Vector3(a.x-b.x,a.y-b.y,a.z-b.z);
 		public static Vector3 operator*(Vector3 a,float f)=>new Vector3(a.x*f,a.y*f,a.z*f);
