@@ -123,11 +123,12 @@ namespace UnityEngine{
 		public Bounds bounds=>new Bounds{center=transform.position,extents=size/2};
 
 		public bool Raycast(Ray ray,out RaycastHit hit,float maxDistance){
+			var b=bounds;
 			float near=0,far=maxDistance;
 			hit=default;
 			for(int i=0;i<3;i++){
 				// Slab by slab; a zero direction gives infinities that keep or drop the whole ray.
-				float o=ray.origin[i]-bounds.center[i],d=ray.direction[i],e=bounds.extents[i];
+				float o=ray.origin[i]-b.center[i],d=ray.direction[i],e=b.extents[i];
 				float t1=(-e-o)/d,t2=(e-o)/d;
 				near=MathF.Max(near,MathF.Min(t1,t2));
 				far=MathF.Min(far,MathF.Max(t1,t2));
