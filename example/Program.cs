@@ -1,4 +1,4 @@
-// The host's part: one scene of the real classes, stepped with simulated input, printing each job's result.
+// The host's part: one scene of the real classes, stepped with simulated input.
 using System;
 using System.Linq;
 using UnityEngine;

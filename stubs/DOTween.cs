@@ -6,7 +6,6 @@ using UnityEngine;
 
 namespace DG.Tweening{
 	public enum Ease{OutQuad,InQuad}
-	public delegate void TweenCallback();
 
 	public class TweenParams{
 		internal Ease ease;
@@ -20,7 +19,7 @@ namespace DG.Tweening{
 		float duration,elapsed;
 		Func<Action<float>> begin;
 		Action<float> apply;
-		TweenCallback onComplete;
+		Action onComplete;
 
 		// begin takes the start value and returns what writes the eased progress.
 		internal Tweener(float duration,Func<Action<float>> begin){
@@ -30,7 +29,7 @@ namespace DG.Tweening{
 		}
 
 		public Tweener SetAs(TweenParams p){this.p=p;return this;}
-		public Tweener OnComplete(TweenCallback action){onComplete=action;return this;}
+		public Tweener OnComplete(Action action){onComplete=action;return this;}
 
 		public void Kill(bool complete=false){
 			TweenRunner.tweens.Remove(this);

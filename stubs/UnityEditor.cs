@@ -3,7 +3,6 @@
 using System;
 using System.Linq;
 using System.Reflection;
-using System.Text.RegularExpressions;
 using UnityEngine;
 
 namespace UnityEditor{
@@ -27,7 +26,6 @@ namespace UnityEditor{
 	public class SerializedProperty{
 		public SerializedObject serializedObject;
 		public string name;
-		public string displayName=>Regex.Replace(name,"\\B([A-Z])"," $1");
 	}
 
 	public static class EditorGUI{
@@ -38,7 +36,7 @@ namespace UnityEditor{
 				if(drawer==null) continue;
 				var d=(PropertyDrawer)Activator.CreateInstance(drawer);
 				d.attribute=a;
-				d.OnGUI(position,property,new GUIContent{text=property.displayName});
+				d.OnGUI(position,property,new GUIContent());
 			}
 		}
 	}

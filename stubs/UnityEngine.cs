@@ -1,5 +1,5 @@
-// Stand-in for UnityEngine, the host engine, not rebuilt: the members src/ calls, and the host's part
-// (Engine): components on game objects, Awake, Start, and a frame step that advances Time and input.
+// Stand-in for UnityEngine, the host engine, not rebuilt: the members src/ calls, and the host's
+// frame step (Engine).
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -200,7 +200,7 @@ namespace UnityEngine{
 		public bool Contains(Vector2 p)=>p.x>=x&&p.x<x+width&&p.y>=y&&p.y<y+height;
 	}
 
-	public class GUIContent{public string text;}
+	public class GUIContent{}
 
 	public static class GUI{
 		// True when this frame's mouse press lands on the button.
