@@ -105,6 +105,7 @@ public class Tests{
 		var ti=Poller();
 		((RectTransform)ti.transform).sizeDelta=new Vector2(100,2000);
 		Input.touchSupported=true;
+		Touch(7,Stationary,10);
 		Touch(3,Began,10);
 		Touch(3,Stationary,12);
 		Assert.Equal((new Vector2(10,540),true,true,false),(ti.Touch.StartedPos,ti.Touch.IsOverGui,ti.Touch.StartedOnGui,ti.Touch.IsLongTap));
@@ -139,6 +140,7 @@ public class Tests{
 
 	[Fact]
 	public void ReadingTouchesAndFindingTheInput(){
+		Mouse(0,true);
 		var ti=Poller();
 		Assert.Same(ti,Dependencies.Get<TouchInput>());
 		Mouse(0,true);

@@ -89,8 +89,11 @@ namespace fenladex.input
 						DeltaTime=t.deltaTime,
 						IsOverGui=EventSystem.current.IsPointerOverGameObject(t.fingerId)
 					};
-					// Later phases read these entries, so each finger must have been seen in
-					// Began.
+					// Later phases read these entries. A finger already down when this is enabled
+					// starts where it is first seen.
+					downAt.TryAdd(tp.FingerId,tp.Position);
+					startedOnGui.TryAdd(tp.FingerId,tp.IsOverGui);
+					stationaryTime.TryAdd(tp.FingerId,0);
 					if(tp.Phase==TouchPhase.Began){
 						downAt[tp.FingerId]=tp.Position;
 						startedOnGui[tp.FingerId]=tp.IsOverGui;
@@ -137,6 +140,9 @@ namespace fenladex.input
 					// overrides it below.
 					if(Vector2.Distance(lastMousePos,tp.Position)>movedLimit) tp.Phase=TouchPhase.Moved;
 					else tp.Phase=TouchPhase.Stationary;
+					downAt.TryAdd(tp.FingerId,tp.Position);
+					startedOnGui.TryAdd(tp.FingerId,tp.IsOverGui);
+					stationaryTime.TryAdd(tp.FingerId,0);
 					if(Input.GetMouseButtonDown(0)){
 						tp.Phase=TouchPhase.Began;
 						downAt[tp.FingerId]=tp.Position;
