@@ -29,7 +29,7 @@ public class TouchJoystick : MonoBehaviour {
 				// A finger is captured only on Began and only if it hits the collider. -1 means
 				// none is captured.
 				HandlePoint(t.position,t.phase==TouchPhase.Began,t.fingerId);
-				if(t.phase==TouchPhase.Ended && t.fingerId==touchID){
+				if((t.phase==TouchPhase.Ended || t.phase==TouchPhase.Canceled) && t.fingerId==touchID){
 					touchID=-1;
 				}
 			}
