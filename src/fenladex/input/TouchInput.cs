@@ -192,7 +192,7 @@ namespace fenladex.input
 			
 			if(TouchCount>1){
 				Camera c=Camera.main;
-				Vector3 a=(Vector3)touches[0].Position;
+				Vector3 a=touches[0].Position;
 				a.z=10;
 				Vector3 b=touches[1].Position;
 				b.z=10;
@@ -214,7 +214,7 @@ namespace fenladex.input
 		public TouchPoint GetTouch(int index){
 			// Slots at TouchCount or above may hold stale data, so they throw.
 			if(index>=TouchCount) throw new System.Exception("Index out of bounds "+index);
-			return touches[index];;
+			return touches[index];
 		}
 		
 		public int TouchCount {get;private set;}
