@@ -28,18 +28,18 @@ namespace fenladex.gui{
 		
 		void SequenceDo(){
 			Transform t=transform;
-			float di=DelayInStart;
-			float do_=DelayOutStart;
+			float delayIn=DelayInStart;
+			float delayOut=DelayOutStart;
 			// Only children with an Anim use up a delay slot. Example: start 0.2 and interval 0.2
 			// give 0.2, 0.4, 0.6.
 			for(int i=0;i<t.childCount;i++){
 				
 				Anim a=t.GetChild(i).GetComponent<Anim>();
 				if(a==null) continue;
-				if(SequenceIns)a.Delay=di;
-				if(SequenceOuts)a.DelayOut=do_;
-				di+=DelayInInterval;
-				do_+=DelayOutInterval;
+				if(SequenceIns)a.Delay=delayIn;
+				if(SequenceOuts)a.DelayOut=delayOut;
+				delayIn+=DelayInInterval;
+				delayOut+=DelayOutInterval;
 			}
 		}
 		
